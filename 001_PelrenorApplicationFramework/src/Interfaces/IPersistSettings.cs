@@ -1,0 +1,10 @@
+namespace Pelrenor.ApplicationFramework.Interfaces
+{
+    /// <summary>
+    /// Writes the current settings to storage.
+    /// </summary>
+    public interface IPersistSettings
+    {
+        void Save();
+    }
+}

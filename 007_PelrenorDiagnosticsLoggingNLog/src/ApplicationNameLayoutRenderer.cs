@@ -1,0 +1,23 @@
+using System.Text;
+using Pelrenor.Diagnostics.Logging.Context;
+using NLog;
+
+namespace Pelrenor.Diagnostics.Logging.NLog
+{
+    /// <summary>
+    /// Writes the application name from the current correlation context.
+    /// </summary>
+    [LayoutRenderer("ApplicationName")]
+    internal class ApplicationNameLayoutRenderer : LayoutRenderer
+    {
+        protected override void Append(StringBuilder builder, LogEventInfo logEvent)
+        {
+            builder.Append(CorrelationContext.Current.ApplicationName);
+        }
+
+        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
+        {
+            return 25;
+        }
+    }
+}
