@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds the solution and runs every test project under Mono, one project at a time
+# (the tests share Mono's registry and the service stand-in's store).
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build Pelrenor.sln -nologo -v q
+dotnet test Pelrenor.sln --no-build -nologo -m:1
