@@ -24,7 +24,7 @@ namespace Pelrenor.Licensing.Administrator.DataModels
     [Export(typeof(ILicenseSourcesDataModel))]
     [Export(typeof(IPersistSettings))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    internal class LicenseSourcesDataModel : DataModelBase, ILicenseSourcesDataModel
+    internal class LicenseSourcesDataModel : DataModelBase, ILicenseSourcesDataModel, IPersistSettings
     {
         private CompositionContainer _container;
         private ObservableCollection<ILicenseSourceDataModel> _sources;

@@ -6,7 +6,7 @@ namespace Pelrenor.Licensing.Administrator.Interfaces
     /// <summary>
     /// Dialog state for changing the local license server port.
     /// </summary>
-    public interface IConfigureLicensePortViewModel : IViewModel
+    public interface IConfigureLicensePortViewModel : IViewModel, IPopupLifetime
     {
         ushort? Port { get; set; }
         ushort? CurrentPort { get; set; }

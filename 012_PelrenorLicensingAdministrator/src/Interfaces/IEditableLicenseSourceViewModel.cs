@@ -6,7 +6,7 @@ namespace Pelrenor.Licensing.Administrator.Interfaces
     /// <summary>
     /// Dialog state for adding or editing a license source.
     /// </summary>
-    public interface IEditableLicenseSourceViewModel : IViewModel
+    public interface IEditableLicenseSourceViewModel : IViewModel, IPopupLifetime
     {
         string Name { get; set; }
         /// <summary>

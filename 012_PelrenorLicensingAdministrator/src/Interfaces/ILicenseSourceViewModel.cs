@@ -26,5 +26,10 @@ namespace Pelrenor.Licensing.Administrator.Interfaces
         ObservableCollection<IFeatureViewModel> Features { get; }
 
         ICommand RemoveCommand { get; }
+
+        /// <summary>
+        /// Shows the source's usage summary in the workspace while it is selected.
+        /// </summary>
+        void UpdateUsageViewModel();
     }
 }

@@ -5,6 +5,7 @@ namespace Pelrenor.Licensing.Administrator.Validation {
     using Pelrenor.ApplicationFramework.Interfaces;
     using Pelrenor.ApplicationFramework.Support;
     using Pelrenor.Licensing.Administrator;
+    using Pelrenor.Licensing.Administrator.Support;
 
     public static class PortRules {
         public static IPortService PortService { get; set; }
@@ -51,8 +52,8 @@ namespace Pelrenor.Licensing.Administrator.Validation {
 
             ushort port;
 
-            // Only the range check here: any value that parses as ushort is accepted.
-            if (!ushort.TryParse(value.ToString(), out port)) {
+            // The range check: the value must parse as ushort and be a valid port (not 0).
+            if (!ushort.TryParse(value.ToString(), out port) || !PortHelper.IsValidPort(port)) {
                 return new ValidationResult(ModuleResources.ErrorInvalidPort, Enumerable.Repeat(validationContext.MemberName, 1));
             }
 

@@ -183,6 +183,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
         private void OnReviewUsageData()
         {
             iLog.Trace(">> OnReviewUsageData()");
+            UpdatePropertiesViewModel();
             iLog.Trace("<< OnReviewUsageData()");
         }
     }

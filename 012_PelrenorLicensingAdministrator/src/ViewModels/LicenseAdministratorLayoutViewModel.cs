@@ -28,6 +28,8 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
         private Lazy<IWorkspaceViewModel> _workspaceViewModel;
         [Import]
         private Lazy<IHelpProvider> _helpProvider;
+        [Import]
+        private Lazy<IMessageBox> _messageBox;
 
         public LicenseAdministratorLayoutViewModel()
         {
@@ -72,6 +74,16 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             _helpProvider.Value.ShowHelp(ModuleResources.HelpFile_LicenseAdministration, ModuleResources.HelpTag_LAOverview);
 
             iLog.Trace("<< ShowHelpContents()");
+        }
+
+        public void ShowHelpAbout()
+        {
+            iLog.Trace(">> ShowHelpAbout()");
+
+            string version = GetType().Assembly.GetName().Version.ToString();
+            _messageBox.Value.Show(ApplicationTitle + " " + version, ApplicationTitle);
+
+            iLog.Trace("<< ShowHelpAbout()");
         }
     }
 }

@@ -331,7 +331,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             iLog.Trace(@"<< UpdateCachedDataModelProperty()");
         }
 
-        private void UpdateUsageViewModel ()
+        public void UpdateUsageViewModel ()
         {
             if (_isSelected)
             {

@@ -658,6 +658,8 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
         {
             iLog.Trace(">> OnReviewUsageSummary()");
 
+            (_selectedItem as ILicenseSourceViewModel).UpdateUsageViewModel();
+
             iLog.Trace("<< OnReviewUsageSummary()");
         }
 

@@ -12,6 +12,7 @@ using Common.Logging;
 using GongSolutions.Wpf.DragDrop;
 
 using Pelrenor.ApplicationFramework;
+using Pelrenor.ApplicationFramework.Interfaces;
 using Pelrenor.Licensing.Administrator.Interfaces;
 
 namespace Pelrenor.Licensing.Administrator.ViewModels

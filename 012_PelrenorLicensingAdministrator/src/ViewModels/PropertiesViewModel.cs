@@ -10,7 +10,6 @@ using Common.Logging;
 
 using Pelrenor.ApplicationFramework;
 using Pelrenor.ApplicationFramework.Interfaces;
-using Pelrenor.ApplicationFramework.XmlFramework;
 using Pelrenor.Licensing.Administrator.Interfaces;
 
 namespace Pelrenor.Licensing.Administrator.ViewModels

@@ -6,6 +6,7 @@ using System.Linq;
 using Common.Logging;
 
 using Pelrenor.ApplicationFramework;
+using Pelrenor.ApplicationFramework.Interfaces;
 using Pelrenor.Licensing.Administrator.Interfaces;
 
 namespace Pelrenor.Licensing.Administrator.ViewModels
