@@ -72,9 +72,7 @@ namespace Pelrenor.Diagnostics.Logging.Action {
             if (!string.IsNullOrWhiteSpace(logEvent.MachineName)) {
                 logData.Properties.Add("LoggingService.MachineName", logEvent.MachineName);
             }
-            // Whether the managed thread id is added depends on MachineName being present, not on
-            // the thread id itself.
-            if (!string.IsNullOrWhiteSpace(logEvent.MachineName)) {
+            if (!string.IsNullOrWhiteSpace(logEvent.ManagedThreadId)) {
                 logData.Properties.Add("LoggingService.ManagedThreadId", logEvent.ManagedThreadId);
             }
             if (!string.IsNullOrWhiteSpace(logEvent.ManagedThreadName)) {

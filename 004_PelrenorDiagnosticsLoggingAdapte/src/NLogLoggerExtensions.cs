@@ -80,9 +80,9 @@ namespace Pelrenor.Diagnostics.Logging.Adapter.NLog {
             {
                 foreach (var prop in data.Properties)
                 {
-                    // Context.Add throws on a duplicate key, so the properties must have unique
+                    // Properties.Add throws on a duplicate key, so the properties must have unique
                     // keys; an empty or null collection adds nothing.
-                    eventInfo.Context.Add(prop.Key, prop.Value);
+                    eventInfo.Properties.Add(prop.Key, prop.Value);
                 }
             }
             return eventInfo;

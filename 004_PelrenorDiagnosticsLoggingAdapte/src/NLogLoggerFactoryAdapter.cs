@@ -1,6 +1,6 @@
 namespace Pelrenor.Diagnostics.Logging.Adapter.NLog
 {
-    using System.Collections.Specialized;
+    using Common.Logging.Configuration;
     using Common.Logging;
     using LogManager = global::NLog.LogManager;
 

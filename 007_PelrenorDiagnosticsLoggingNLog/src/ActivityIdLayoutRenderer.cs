@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Text;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {
@@ -28,11 +29,6 @@ namespace Pelrenor.Diagnostics.Logging.NLog
             }
 
             builder.Append(extensionStart > 0 ? friendlyName.Substring(0, extensionStart) : friendlyName);
-        }
-
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return 25;
         }
     }
 }

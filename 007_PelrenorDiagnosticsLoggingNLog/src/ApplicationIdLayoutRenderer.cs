@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Text;
 using Pelrenor.Diagnostics.Logging.Context;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {
@@ -44,11 +45,6 @@ namespace Pelrenor.Diagnostics.Logging.NLog
                         break;
                 }
             }
-        }
-
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return estimatedSize;
         }
     }
 

@@ -1,6 +1,7 @@
 using System.Text;
 using Pelrenor.Diagnostics.Logging.Context;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {

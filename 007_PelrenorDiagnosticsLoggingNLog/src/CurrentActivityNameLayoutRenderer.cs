@@ -1,6 +1,7 @@
 using System.Text;
 using Pelrenor.Diagnostics.Logging.Context;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {
@@ -13,11 +14,6 @@ namespace Pelrenor.Diagnostics.Logging.NLog
         protected override void Append(StringBuilder builder, LogEventInfo logEvent)
         {
             builder.Append(CorrelationContext.Current.CurrentActivityName);
-        }
-
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return 25;
         }
     }
 }

@@ -2,20 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {
     /// <summary>
     /// Writes every exception in the inner-exception chain, outermost first, joined by " =&gt; ".
     /// </summary>
-    [LayoutRenderer("exceptiondrilldown", UsingLogEventInfo = true)]
+    [LayoutRenderer("exceptiondrilldown")]
     public class ExceptionDrilldownLayoutRenderer : LayoutRenderer
     {
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return 32;
-        }
-
         protected override void Append(StringBuilder builder, LogEventInfo logEvent)
         {
             // Events without an exception render nothing.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using NLog;
+using NLog.LayoutRenderers;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
 {
@@ -13,9 +14,9 @@ namespace Pelrenor.Diagnostics.Logging.NLog
     {
         private IDictionary<LogLevel, int> ordinals;
 
-        public override void Initialize()
+        protected override void InitializeLayoutRenderer()
         {
-            base.Initialize();
+            base.InitializeLayoutRenderer();
             // Levels are sorted by NLog's own ordering and then numbered by position, so the
             // ordinals follow severity rather than the yield order.
             ordinals = GetLogLevels().OrderBy(level => level).Select((level, index) => new { Level = level, Ordinal = index }).ToDictionary(x => x.Level, x => x.Ordinal);
@@ -31,11 +32,6 @@ namespace Pelrenor.Diagnostics.Logging.NLog
             }
 
             builder.Append(ordinal);
-        }
-
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return 1;
         }
 
         internal IEnumerable<LogLevel> GetLogLevels()

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text;
 using NLog;
+using NLog.LayoutRenderers;
 using NLog.Config;
 
 namespace Pelrenor.Diagnostics.Logging.NLog
@@ -27,11 +28,6 @@ namespace Pelrenor.Diagnostics.Logging.NLog
         {
             // ToUniversalTime treats an unspecified-kind timestamp as local time.
             builder.Append(logEvent.TimeStamp.ToUniversalTime().ToString(Format, Culture));
-        }
-
-        protected override int GetEstimatedBufferSize(LogEventInfo logEvent)
-        {
-            return 10;
         }
     }
 }
