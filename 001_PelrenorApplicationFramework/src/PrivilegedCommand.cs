@@ -23,6 +23,9 @@ namespace Pelrenor.ApplicationFramework
         public PrivilegedCommand(Action execute)
             : base(execute, () => CommandCanExecute()) { }
 
+        public PrivilegedCommand(Action execute, Func<bool> canExecute)
+            : base(execute, () => CommandCanExecute(canExecute)) { }
+
         private static bool CommandCanExecute()
         {
             return SafeGetHelper().HasElevatedPrivileges;

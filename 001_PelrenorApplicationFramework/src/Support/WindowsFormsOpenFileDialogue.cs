@@ -6,7 +6,10 @@ using Pelrenor.ApplicationFramework.Interfaces;
 
 namespace Pelrenor.ApplicationFramework.Support
 {
-    [Export(typeof(IOpenFileDialog))]
+    /// <summary>
+    /// Not exported: OpenFileDialogFacade is the one export of IOpenFileDialog, since the container
+    /// refuses a single import of a contract that two parts export.
+    /// </summary>
     [PartCreationPolicy(CreationPolicy.NonShared)]
     internal class WindowsFormsOpenFileDialogue : IOpenFileDialog
     {
@@ -35,6 +38,18 @@ namespace Pelrenor.ApplicationFramework.Support
             // The owner window's handle is wrapped so the dialog becomes modal to that window.
             var result = _articulatedDialog.ShowDialog(owner.AsWin32Window());
             return result == DialogResult.OK;
+        }
+
+        public string Title
+        {
+            get { return _articulatedDialog.Title; }
+            set { _articulatedDialog.Title = value; }
+        }
+
+        public string DefaultExt
+        {
+            get { return _articulatedDialog.DefaultExt; }
+            set { _articulatedDialog.DefaultExt = value; }
         }
 
         public string Filter

@@ -16,12 +16,12 @@ namespace Pelrenor.ApplicationFramework.SystemWrapper
         public void ShowHelp(string url, string keyword)
         {
             // The help is opened with no parent control, so it is not tied to any window.
-            Help.ShowHelp(null, url, keyword);
+            System.Windows.Forms.Help.ShowHelp(null, url, keyword);
         }
 
         public void ShowHelp(string url)
         {
-            Help.ShowHelp(null, url);
+            System.Windows.Forms.Help.ShowHelp(null, url);
         }
     }
 }
