@@ -156,13 +156,28 @@ namespace Pelrenor.ApplicationFramework
             }
             else
             {
-                // The visual search stops at the first ContentControl on each branch, so a control
-                // nested inside another ContentControl is never found this way.
-                regionVisual = ParentElement.GetChildren<ContentControl>().FirstOrDefault(r => r.Name == region.Name);
+                // The visual search also looks inside each ContentControl, so regions of a layout
+                // view shown in another region are found.
+                regionVisual = FindContentControl(ParentElement, region.Name);
             }
 
             iLog.Trace("<< FindRegion()");
             return regionVisual;
+        }
+
+        private static ContentControl FindContentControl(DependencyObject element, string name)
+        {
+            foreach (ContentControl child in element.GetChildren<ContentControl>())
+            {
+                if (child.Name == name)
+                    return child;
+
+                ContentControl nested = FindContentControl(child, name);
+                if (nested != null)
+                    return nested;
+            }
+
+            return null;
         }
 
         private void SetRegion(ContentControl regionVisual, Region region)
