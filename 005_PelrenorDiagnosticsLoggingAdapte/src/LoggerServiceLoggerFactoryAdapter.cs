@@ -11,6 +11,8 @@ using LogLevel = Pelrenor.Diagnostics.Logging.Services.Proxies.LogLevel;
 
 namespace Pelrenor.Diagnostics.Logging.Adapter
 {
+    using LogEvent = Pelrenor.Diagnostics.Logging.Services.Proxies.LogEvent;
+
     /// <summary>
     /// An Common.Logging.ILoggerFactoryAdapter that logs by calling a logging service.
     /// </summary>
@@ -353,6 +355,8 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
             {
                 timer.Disable();
             }
+
+            Send();
 
             // The queue is stopped before it is disposed. Swapping in a NullLoggingQueue keeps
             // later calls on loggingQueue valid.

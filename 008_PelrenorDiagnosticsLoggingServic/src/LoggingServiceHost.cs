@@ -130,7 +130,7 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
                 catch (SqlException ex)
                 {
                     // database already exists, ignore
-                    if (ex.ErrorCode == -2146232060)
+                    if (ex.Number == 1801)
                     {
                         // When the database already exists, createDatabase stays false and the
                         // table script is skipped, so the table is assumed to exist too.

@@ -22,7 +22,7 @@ namespace Pelrenor.Diagnostics.Logging.Services
         /// The fault is only thrown when the ServiceExceptionsThrown app setting is "true".
         /// </summary>
         /// <param name="logEvents">the LogEvents to be logged</param>
-        public void LogEvents(LogEvent[] logEvents)
+        public void LogEvents(Contracts.LogEvent[] logEvents)
         {
             try
             {
@@ -35,7 +35,7 @@ namespace Pelrenor.Diagnostics.Logging.Services
                 // The adapter rethrows argument-null failures as ArgumentNullException, so this
                 // catch must stay ahead of the general one or null input would be reported as a
                 // generic fault.
-                FaultException<LoggingServiceFault> faultException = LoggingServiceFault.NewFaultException(LoggingServiceFault.LoggingServiceFaultType.ArgumentNullType, exception, false);
+                FaultException<LoggingServiceFault> faultException = LoggingServiceFault.NewFaultException(LoggingServiceFault.LoggingServiceFaultType.ArgumentNull, exception, false);
                 // The setting must be exactly "true", compared case-sensitively; a missing key
                 // gives null, so the fault is swallowed and the call returns normally to the
                 // client.
@@ -48,7 +48,7 @@ namespace Pelrenor.Diagnostics.Logging.Services
             {
                 // Anything else, including the wrapped exception from the adapter, becomes a
                 // generic fault built with true where the argument-null case passes false.
-                FaultException<LoggingServiceFault> faultException = LoggingServiceFault.NewFaultException(LoggingServiceFault.LoggingServiceFaultType.GenericType, exception, true);
+                FaultException<LoggingServiceFault> faultException = LoggingServiceFault.NewFaultException(LoggingServiceFault.LoggingServiceFaultType.Unknown, exception, true);
                 if (ConfigurationManager.AppSettings["ServiceExceptionsThrown"] == "true")
                 {
                     throw faultException;

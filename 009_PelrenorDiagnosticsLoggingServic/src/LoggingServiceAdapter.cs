@@ -14,7 +14,7 @@ namespace Pelrenor.Diagnostics.Logging.Services
         /// Call the real LogEvents method, passing it all of the events.
         /// </summary>
         /// <param name="logEvents">the LogEvents to be logged</param>
-        public void LogEvents(LogEvent[] logEvents)
+        public void LogEvents(Contracts.LogEvent[] logEvents)
         {
             try
             {
