@@ -29,7 +29,7 @@ namespace Logging.Tests
                 var config = new TestConfiguration();
                 config.Properties["BufferSize"] = "3";
                 config.Properties["FlushLevel"] = "Error";
-                config.Properties["BufferTime"] = "1000";
+                config.Properties["BufferTime"] = "2000";
                 var adapter = new LoggerServiceLoggerFactoryAdapter(new TestProvider(() => ServiceSetup.Client(uri)), config);
                 adapter.ServiceCallCompleted += (s, e) => completed.Add(e.LastMessage);
                 var log = adapter.GetLogger("Client.Logger");
