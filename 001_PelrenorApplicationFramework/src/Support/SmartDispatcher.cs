@@ -16,7 +16,7 @@ namespace Pelrenor.ApplicationFramework.Support
             if (dispatcher == null) throw new ArgumentNullException("dispatcher");
             if (action == null) throw new ArgumentNullException("action");
 
-            return dispatcher.BeginInvoke(action);
+            return dispatcher.BeginInvoke(DispatcherPriority.Normal, action);
         }
     }
 }
