@@ -99,13 +99,15 @@ namespace Administrator.Tests
         protected static void OnDispatcher(Action<Action> start)
         {
             var finished = new ManualResetEventSlim();
+            DispatcherFrame frame = null;
             Exception failure = null;
             var thread = new Thread(() =>
             {
                 try
                 {
                     start(finished.Set);
-                    Dispatcher.Run();
+                    frame = new DispatcherFrame();
+                    Dispatcher.PushFrame(frame);
                 }
                 catch (Exception e)
                 {
@@ -115,7 +117,7 @@ namespace Administrator.Tests
             });
             thread.Start();
             Assert.True(finished.Wait(TimeSpan.FromSeconds(60)));
-            Dispatcher.FromThread(thread)?.InvokeShutdown();
+            Dispatcher.FromThread(thread)?.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false));
             thread.Join();
             Assert.Null(failure);
         }
