@@ -128,6 +128,11 @@ namespace System.Windows.Interactivity
 
         private static void OnBehaviorsChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
+            // A change inside the collection, such as a behavior's binding updating, reports the same
+            // collection; the behaviors stay attached then.
+            if (e.OldValue == e.NewValue)
+                return;
+
             var oldBehaviors = e.OldValue as BehaviorCollection;
             if (oldBehaviors != null)
                 oldBehaviors.Detach();
