@@ -64,7 +64,7 @@ namespace Pelrenor.Licensing.ShowHostId.ViewModels
 		/// </summary>
         public string ApplicationTitle
         {
-            get { return ModuleResources.ApplicationTitle; }
+            get { return ShowHostId.ModuleResources.ApplicationTitle; }
         }
         
 		/// <summary>

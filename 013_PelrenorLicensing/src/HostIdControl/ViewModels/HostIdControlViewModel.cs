@@ -339,6 +339,7 @@ namespace Pelrenor.Licensing.HostIdControl.ViewModels
                         iLog.TraceFormat("-- HasHardwareKeyId - setting IsPresent to [{0}]", dataModel.HasHardwareKeyId);
                         _hardwareKeyId.IsDetecting = false;
                         _hardwareKeyId.IsPresent = dataModel.HasHardwareKeyId;
+                        OnPropertyChanged("HardwareKeyEnabled");
                     }
                     else if (args.PropertyName == "HardwareKeyId")
                     {

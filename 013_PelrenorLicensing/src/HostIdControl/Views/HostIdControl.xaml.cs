@@ -1,9 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using Pelrenor.ApplicationFramework;
-using Pelrenor.Licensing.HostIdControl.ViewActions;
 using Pelrenor.Licensing.HostIdControl.ViewModels;
-using Pelrenor.Licensing.Net.Utilities.DeploymentHelpers;
 
 namespace Pelrenor.Licensing.HostIdControl.Views
 {
