@@ -49,6 +49,9 @@ namespace Administrator.Tests
 
                 Assert.False(dialog.Validate());
                 Assert.Equal(ModuleResources.ErrorPortInUse, dialog["Port"]);
+                dialog.Port = 0;
+                Assert.Equal(ModuleResources.ErrorInvalidPort, dialog["Port"]);
+                dialog.Port = port;
                 dialog.CurrentPort = port;
                 Assert.False(dialog.Validate());
                 dialog.IsLocalLicenseServerRunning = true;

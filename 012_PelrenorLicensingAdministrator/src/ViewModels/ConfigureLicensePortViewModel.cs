@@ -33,6 +33,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels {
         /// The rule reads CurrentPort and IsLocalLicenseServerRunning, so setters of those
         /// revalidate Port.
         /// </summary>
+        [CustomValidation(typeof(Validation.PortRules), "ValidatePortInRange")]
         [CustomValidation(typeof(ConfigureLicensePortViewModelPortRules), "ValidateNotInUse")]
         public ushort? Port { 
             get { return _port; }
