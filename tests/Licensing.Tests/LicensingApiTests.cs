@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using Pelrenor.Licensing.Administrator.Interfaces;
 using Pelrenor.Licensing.Administrator.Support;
+using Pelrenor.Licensing.HostIdControl.Commands;
 using Pelrenor.Licensing.HostIdControl.DataModels;
 using Pelrenor.Licensing.HostIdControl.Interfaces;
 using Pelrenor.Licensing.HostIdControl.Support;
@@ -37,8 +38,8 @@ namespace Licensing.Tests
         /// </summary>
         internal static CompositionContainer Compose()
         {
-            return new CompositionContainer(new TypeCatalog(typeof(LicensingAPI), typeof(ConfigureUtility),
-                                                            typeof(HostIdControlDataModel), typeof(Stubs.HardwareKey.HardwareKeyDriver)));
+            return new CompositionContainer(new TypeCatalog(typeof(LicensingAPI), typeof(ConfigureUtility), typeof(HostIdControlDataModel),
+                                                            typeof(HostIdControlCommands), typeof(Stubs.HardwareKey.HardwareKeyDriver)));
         }
 
         internal static Tuple<T, Exception> Call<T>(Action<Action<T, Exception>> call)
