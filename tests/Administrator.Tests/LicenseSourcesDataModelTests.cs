@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Pelrenor.ApplicationFramework.Interfaces;
 using Pelrenor.Licensing.Administrator.Interfaces;
 using Pelrenor.Licensing.Administrator.Support;
@@ -70,6 +71,37 @@ namespace Administrator.Tests
             Assert.Throws<ArgumentException>(() => Model.AddLicenseSource(Folder(" ")));
             Assert.Throws<ArgumentException>(() => Model.AddLicenseSource(new Source { Name = "server", HasPort = true, Port = 0 }));
             Assert.Equal(3, Model.Sources.Count);
+        }
+
+        /// <summary>
+        /// Needs administrator rights: under Mono, root's.
+        /// </summary>
+        [Fact]
+        public void AConcurrentImportConfiguresAndStartsTheLocalServiceAndAddsItsSource()
+        {
+            File.WriteAllText(Path.Combine(ProgramFolder, "lmutil.exe"), string.Empty);
+            File.WriteAllText(Path.Combine(ProgramFolder, "lmgrd.exe"), string.Empty);
+            string file = WriteLicenseFile(Store, "served.lic", "SERVER this_host ANY 27000\nVENDOR INGRTS\nFEATURE alpha INGRTS 1.0 permanent 5\n");
+            ILicenseSourcesDataModel model = null;
+            ILicenseServiceStatusChanged status = null;
+
+            OnDispatcher(done =>
+            {
+                Container.GetExportedValue<IMessageBus>().Subscribe<ILicenseServiceStatusChanged>(s =>
+                {
+                    status = s;
+                    Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, done);
+                });
+                model = Model;
+                model.ImportLicenseFile(file);
+            });
+
+            Assert.True(status.Exists && status.IsRunning);
+            var local = Assert.IsAssignableFrom<ILocalLicenseSourceDataModel>(Assert.Single(model.Sources));
+            Assert.Equal(Environment.MachineName, local.Name);
+            Assert.True(Container.GetExportedValue<ILicenseProvider>().IsLicenseServerRunning(ServiceName));
+            string imported = Assert.Single(Directory.GetFiles(LicenseFolder, "served-*.lic"));
+            Assert.StartsWith("SERVER this_host ANY\n", File.ReadAllText(imported));
         }
 
         [Fact]
