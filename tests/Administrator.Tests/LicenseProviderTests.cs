@@ -23,12 +23,6 @@ namespace Administrator.Tests
             _log = Path.Combine(LicenseFolder, "lmgrd.log");
         }
 
-        void PlaceLicenseServerPrograms()
-        {
-            File.WriteAllText(Path.Combine(ProgramFolder, "lmutil.exe"), string.Empty);
-            File.WriteAllText(Path.Combine(ProgramFolder, "lmgrd.exe"), string.Empty);
-        }
-
         string StoredService()
         {
             string file = Path.Combine(Store, ServiceName.ToLowerInvariant() + ".service");

@@ -79,8 +79,7 @@ namespace Administrator.Tests
         [Fact]
         public void AConcurrentImportConfiguresAndStartsTheLocalServiceAndAddsItsSource()
         {
-            File.WriteAllText(Path.Combine(ProgramFolder, "lmutil.exe"), string.Empty);
-            File.WriteAllText(Path.Combine(ProgramFolder, "lmgrd.exe"), string.Empty);
+            PlaceLicenseServerPrograms();
             string file = WriteLicenseFile(Store, "served.lic", "SERVER this_host ANY 27000\nVENDOR INGRTS\nFEATURE alpha INGRTS 1.0 permanent 5\n");
             ILicenseSourcesDataModel model = null;
             ILicenseServiceStatusChanged status = null;

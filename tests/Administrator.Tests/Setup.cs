@@ -84,6 +84,15 @@ namespace Administrator.Tests
             set { Registry.LocalMachine.CreateSubKey(SearchPathKey).SetValue("INGRTS_LICENSE_FILE", value); }
         }
 
+        /// <summary>
+        /// The licence server programs (empty here) beside the program, where the provider looks first.
+        /// </summary>
+        protected void PlaceLicenseServerPrograms()
+        {
+            File.WriteAllText(Path.Combine(ProgramFolder, "lmutil.exe"), string.Empty);
+            File.WriteAllText(Path.Combine(ProgramFolder, "lmgrd.exe"), string.Empty);
+        }
+
         protected string WriteLicenseFile(string folder, string name, string text)
         {
             Directory.CreateDirectory(folder);
