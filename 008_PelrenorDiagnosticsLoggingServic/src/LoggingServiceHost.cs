@@ -121,8 +121,8 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
                 try
                 {
                     // This relies on the script failing when the database already exists. Only the
-                    // error code checked below is taken to mean "already exists"; any other error
-                    // is rethrown.
+                    // SQL error number checked below is taken to mean "already exists"; any other
+                    // error is rethrown.
                     RunSQLFile(path + @"CreateLoggingDatabase.sql", sqlConnection);
                     // if we get here, it did not already exist, so create the tables.
                     createDatabase = true;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Threading.Tasks;
+using Pelrenor.Diagnostics.Logging.Services.Proxies;
 using Pelrenor.Diagnostics.Logging.Context;
 using Xunit;
 
@@ -26,6 +28,27 @@ namespace Logging.Tests
             }
             Assert.Equal(before, ctx.CurrentActivityId);
             CorrelationContext.Current = previous;
+        }
+
+        [Fact]
+        public void TheBehaviorCarriesTheClientsValuesIntoTheService()
+        {
+            Uri uri;
+            using (ServiceSetup.OpenHost(out uri, typeof(ContextRecordingService)))
+            {
+                var ctx = CorrelationContext.Current;
+                Guid app = Guid.NewGuid(), outer = Guid.NewGuid(), inner = Guid.NewGuid();
+                ctx.ApplicationName = "ClientApp";
+                ctx.ApplicationInstance = app;
+                using (ctx.StartActivity(outer, "Outer"))
+                using (ctx.StartActivity(inner, "Inner"))
+                {
+                    ServiceSetup.Client(uri).LogEvents(new ObservableCollection<LogEvent>());
+                }
+                ctx.ApplicationName = "";
+                ctx.ApplicationInstance = Guid.Empty;
+                Assert.Equal(string.Join("|", "ClientApp", app, "Inner", inner, "Outer", outer), ContextRecordingService.Seen);
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using Common.Logging;
 using Common.Logging.Simple;
 using Pelrenor.Diagnostics.Logging.Action;
+using Pelrenor.Diagnostics.Logging.Adapter;
 using Pelrenor.Diagnostics.Logging.Adapter.NLog;
 using Pelrenor.Diagnostics.Logging.Context;
 using Contracts = Pelrenor.Diagnostics.Logging.Services.Contracts;
@@ -23,6 +24,17 @@ namespace Logging.Tests
             log.Trace("below the rule's level");
             log.Info("{braces} stay");
             Assert.StartsWith("Plain.Logger|Info|{braces} stay|", memory.Logs.Single());
+        }
+
+        [Fact]
+        public void ExerciserAdapterFormatsTheMessageAtEveryLevel()
+        {
+            LogManager.Adapter = new LoggingExerciserLoggerFactoryAdapter();
+            var log = LogManager.GetLogger("Any.Logger");
+            int formatted = 0;
+            Action<FormatMessageHandler> message = m => m("{0}", ++formatted);
+            log.Trace(message); log.Debug(message); log.Info(message); log.Warn(message); log.Error(message); log.Fatal(message);
+            Assert.Equal(6, formatted);
         }
 
         [Fact]

@@ -18,14 +18,14 @@ namespace Logging.Tests
         /// Self-hosts the logging service on a free loopback port, with the correlation behavior,
         /// as IIS would through LoggingServiceHostFactory.
         /// </summary>
-        internal static LoggingServiceHost OpenHost(out Uri uri)
+        internal static LoggingServiceHost OpenHost(out Uri uri, Type serviceType = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             uri = new Uri("http://127.0.0.1:" + port + "/LoggingService");
-            var host = new LoggingServiceHost(typeof(LoggingService), uri);
+            var host = new LoggingServiceHost(serviceType ?? typeof(LoggingService), uri);
             host.AddServiceEndpoint(typeof(Pelrenor.Diagnostics.Logging.Services.Contracts.ILoggingService), new BasicHttpBinding(), "")
                 .EndpointBehaviors.Add(new CorrelationContextBehavior());
             host.Open();
@@ -37,6 +37,18 @@ namespace Logging.Tests
             var client = new LoggingServiceClient(new BasicHttpBinding(), new EndpointAddress(uri));
             client.Endpoint.EndpointBehaviors.Add(new CorrelationContextBehavior());
             return client;
+        }
+    }
+
+    /// <summary>Keeps the correlation values that a request brought into the service.</summary>
+    internal class ContextRecordingService : Pelrenor.Diagnostics.Logging.Services.Contracts.ILoggingService
+    {
+        internal static string Seen;
+
+        public void LogEvents(Pelrenor.Diagnostics.Logging.Services.Contracts.LogEvent[] logEvents)
+        {
+            var ctx = CorrelationContext.Current;
+            Seen = string.Join("|", ctx.ApplicationName, ctx.ApplicationInstance, ctx.CurrentActivityName, ctx.CurrentActivityId, ctx.ParentActivityName, ctx.ParentActivityId);
         }
     }
 
