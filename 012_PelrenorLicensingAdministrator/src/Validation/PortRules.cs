@@ -83,8 +83,8 @@ namespace Pelrenor.Licensing.Administrator.Validation {
     public class ValidNullablePortRule : ValidPortRule {
         #region ValidationRule
         public override System.Windows.Controls.ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo) {
-            // The base already passes null, so this override behaves the same as the base.
-            if (value != null) {
+            // An empty port box is no port: the binding turns empty text into null.
+            if (value != null && !value.Equals(string.Empty)) {
                 return ValidateInternal(value, cultureInfo);
             }
 
