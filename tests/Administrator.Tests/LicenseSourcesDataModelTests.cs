@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Windows.Threading;
 using Pelrenor.ApplicationFramework.Interfaces;
+using Pelrenor.ApplicationFramework.Support;
+using Pelrenor.Licensing.Administrator;
 using Pelrenor.Licensing.Administrator.Interfaces;
 using Pelrenor.Licensing.Administrator.Support;
 using Xunit;
@@ -101,6 +105,30 @@ namespace Administrator.Tests
             Assert.True(Container.GetExportedValue<ILicenseProvider>().IsLicenseServerRunning(ServiceName));
             string imported = Assert.Single(Directory.GetFiles(LicenseFolder, "served-*.lic"));
             Assert.StartsWith("SERVER this_host ANY\n", File.ReadAllText(imported));
+        }
+
+        /// <summary>
+        /// Without the licence server programs the local service cannot be created: the error is
+        /// shown as a notification and no local source is added.
+        /// </summary>
+        [Fact]
+        public void AConcurrentImportThatCannotConfigureTheLocalServiceShowsAnErrorNotification()
+        {
+            string file = WriteLicenseFile(Store, "served.lic", "SERVER this_host ANY 27000\nVENDOR INGRTS\nFEATURE alpha INGRTS 1.0 permanent 5\n");
+            NotificationPresenter.Initialize(Container);
+            var presenter = Container.GetExportedValue<INotificationPresenter>();
+            var notifications = presenter.GetType().GetProperty("Notifications").GetValue(presenter);
+            ILicenseSourcesDataModel model = null;
+
+            OnDispatcher(done =>
+            {
+                ((INotifyCollectionChanged)notifications).CollectionChanged += (s, e) => done();
+                model = Model;
+                model.ImportLicenseFile(file);
+            });
+
+            Assert.Equal(ModuleResources.ErrorConfiguringLicenseService, Assert.Single((IEnumerable<INotification>)notifications).Message);
+            Assert.Empty(model.Sources);
         }
 
         [Fact]

@@ -54,7 +54,8 @@ namespace Administrator.Tests
                 typeof(ServerLicenseSourceDataModel), typeof(LocalLicenseSourceDataModel), typeof(FeatureDataModel),
                 typeof(UsageSummaryDataModel), typeof(LicenseServiceStatusChanged), Part(licensing, "Pelrenor.Licensing.HostIdControl.Support.LicensingAPI"),
                 Part(licensing, "Stubs.Licensing.ConfigureUtility"), Part(framework, "Providers.CommandLineProcessor"),
-                Part(framework, "Support.MessageBus"), typeof(IdentityHelper),
+                Part(framework, "Support.MessageBus"), Part(framework, "ViewModels.NotificationPresenterViewModel"),
+                Part(framework, "ViewModels.NotificationViewModel"), typeof(IdentityHelper),
                 typeof(RegistryWrap), typeof(EnvironmentWrap), typeof(ServiceControllerWrap), framework, typeof(DirectoryWrap)));
             var batch = new CompositionBatch();
             batch.AddExportedValue(Container);
