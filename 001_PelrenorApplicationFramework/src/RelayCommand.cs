@@ -80,7 +80,7 @@ namespace Pelrenor.ApplicationFramework
     }
 
     /// <summary>
-    /// The command manager the relay commands requery through; replaceable within the assembly.
+    /// The command manager the relay commands requery through, made on first use.
     /// </summary>
     internal static class RequeryCommandManager
     {
@@ -89,7 +89,6 @@ namespace Pelrenor.ApplicationFramework
         internal static ICommandManager Current
         {
             get { return _current ?? (_current = new CommandManagerWrap()); }
-            set { _current = value; }
         }
     }
 }

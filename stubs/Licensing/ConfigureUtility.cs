@@ -25,6 +25,10 @@ namespace Stubs.Licensing
         internal const string SearchPathValue = "INGRTS_LICENSE_FILE";
         private const int CannotConnectToLicenseServer = -15;
 
+        /// <summary>
+        /// Computed from the machine name and the network adapters' physical addresses, so a machine
+        /// without adapters still has one.
+        /// </summary>
         public string GetCompositeId()
         {
             var addresses = NetworkInterface.GetAllNetworkInterfaces()
@@ -33,14 +37,11 @@ namespace Stubs.Licensing
                                             .Where(a => a.Length == 12 && a != "000000000000")
                                             .OrderBy(a => a, StringComparer.Ordinal)
                                             .ToList();
-            if (addresses.Count == 0)
-            {
-                return string.Empty;
-            }
+            addresses.Insert(0, Environment.MachineName);
 
             using (var sha = SHA1.Create())
             {
-                byte[] hash = sha.ComputeHash(Encoding.ASCII.GetBytes(string.Join(";", addresses)));
+                byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(string.Join(";", addresses)));
                 return BitConverter.ToString(hash, 0, 6).Replace("-", string.Empty);
             }
         }

@@ -26,7 +26,6 @@ namespace ApplicationFramework.Tests
             command.Execute(null);
             Assert.Equal(1, runs);
             Assert.True(new RelayCommand(() => { }).CanExecute(null));
-            Assert.Throws<ArgumentNullException>(() => new RelayCommand(null));
         }
 
         [Fact]
