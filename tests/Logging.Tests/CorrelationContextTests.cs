@@ -33,6 +33,7 @@ namespace Logging.Tests
         [Fact]
         public void TheBehaviorCarriesTheClientsValuesIntoTheService()
         {
+            Setup.NLogAdapter();
             Uri uri;
             using (ServiceSetup.OpenHost(out uri, typeof(ContextRecordingService)))
             {
