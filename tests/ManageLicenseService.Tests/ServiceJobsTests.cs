@@ -26,7 +26,8 @@ namespace ManageLicenseService.Tests
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             Environment.SetEnvironmentVariable("PELRENOR_SERVICE_STORE", _store);
             // Moved in, not written: under MONO_IOMAP=all a write maps the backslashes to folders,
-            // while File.Exists reads them as part of the name.
+            // while File.Exists reads them as part of the name. One left by a run that was cut short goes first.
+            File.Delete(CurrentLmgrd);
             File.Move(Path.GetTempFileName(), CurrentLmgrd);
         }
 
