@@ -39,11 +39,6 @@ namespace Administrator.Tests
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             Environment.SetEnvironmentVariable("PELRENOR_SERVICE_STORE", Store);
-            if (Environment.OSVersion.Platform == PlatformID.Unix)
-            {
-                // The provider runs sc.exe without the shell, which Mono finds only when it is executable.
-                System.Diagnostics.Process.Start("chmod", "+x sc.exe").WaitForExit();
-            }
             Directory.CreateDirectory(LicenseFolder);
             _searchPath = Registry.LocalMachine.CreateSubKey(SearchPathKey).GetValue("INGRTS_LICENSE_FILE");
 
