@@ -119,11 +119,11 @@ namespace Administrator.Tests
                     failure = e;
                     finished.Set();
                 }
-            });
+            }) { IsBackground = true };
             thread.Start();
             Assert.True(finished.Wait(TimeSpan.FromSeconds(60)));
             Dispatcher.FromThread(thread)?.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false));
-            thread.Join();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
             Assert.Null(failure);
         }
 
