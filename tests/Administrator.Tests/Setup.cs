@@ -12,6 +12,7 @@ using Pelrenor.Licensing.Administrator.DataModels;
 using Pelrenor.Licensing.Administrator.Events;
 using Pelrenor.Licensing.Administrator.Providers;
 using Pelrenor.Licensing.Administrator.Support;
+using Pelrenor.Licensing.Administrator.ViewModels;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,7 +52,8 @@ namespace Administrator.Tests
                 Part(licensing, "Stubs.Licensing.ConfigureUtility"), Part(framework, "Providers.CommandLineProcessor"),
                 Part(framework, "Support.MessageBus"), Part(framework, "ViewModels.NotificationPresenterViewModel"),
                 Part(framework, "ViewModels.NotificationViewModel"), typeof(IdentityHelper),
-                typeof(RegistryWrap), typeof(EnvironmentWrap), typeof(ServiceControllerWrap), framework, typeof(DirectoryWrap)));
+                typeof(RegistryWrap), typeof(EnvironmentWrap), typeof(ServiceControllerWrap), framework, typeof(DirectoryWrap),
+                typeof(LicenseSourceViewModel), typeof(WorkspaceViewModel), typeof(UsageSummaryViewModel), typeof(LicenseSourceSelectionEvent)));
             var batch = new CompositionBatch();
             batch.AddExportedValue(Container);
             Container.Compose(batch);

@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.Globalization;
 using System.Linq;
+using System.Windows.Input;
+using Pelrenor.ApplicationFramework.Interfaces;
+using Pelrenor.ApplicationFramework.Support;
 using Pelrenor.Licensing.Administrator.Interfaces;
 using Pelrenor.Licensing.Administrator.Support;
 using Xunit;
@@ -9,6 +16,64 @@ namespace Administrator.Tests
 {
     public class UsageSummaryDataModelTests : Setup
     {
+        /// <summary>
+        /// The tree's commands show WPF message boxes, which Mono lacks; a node only hands on its
+        /// remove command.
+        /// </summary>
+        class Commands : ILicenseSourcesCommands
+        {
+            public ICommand ImportLicenseFileCommand { get; }
+            public ICommand OpenLicenseFileCommand { get; }
+            public ICommand ConfigureLicensePortCommand { get; }
+            public ICommand ExitCommand { get; }
+            public ICommand StartLocalLicenseServerCommand { get; }
+            public ICommand StopLocalLicenseServerCommand { get; }
+            public ICommand RemoveLocalLicenseServerCommand { get; }
+            public ICommand AddRemoteSourceCommand { get; }
+            public ICommand AddNodeLockedLicenseSourceCommand { get; }
+            public ICommand RemoveLicenseSourceCommand { get; }
+            public ICommand PromoteLicenseSourceCommand { get; }
+            public ICommand DemoteLicenseSourceCommand { get; }
+            public ICommand ReviewUsageSummaryCommand { get; }
+            public ICommand FeatureUsageDataCommand { get; }
+            public ICommand ShowSysIdCommand { get; }
+            public ICommand HelpContentsCommand { get; }
+        }
+
+        [Fact]
+        public void SelectingAServerShowsItsUsageSummaryAndTheSummaryIsNoLongerBusyOnceTheAnswerArrives()
+        {
+            SearchPath = "27001@remotehost";
+            var batch = new CompositionBatch();
+            batch.AddExportedValue<ILicenseSourcesCommands>(new Commands());
+            Container.Compose(batch);
+            NotificationPresenter.Initialize(Container);
+            var raised = new List<bool>();
+            IUsageSummaryViewModel summary = null;
+
+            OnDispatcher(done =>
+            {
+                var sources = Container.GetExportedValue<ILicenseSourcesDataModel>();
+                sources.LoadData(() =>
+                {
+                    var node = Container.GetExportedValue<ILicenseSourceViewModel>();
+                    node.DataModel = sources.Sources[0];
+                    var workspace = Container.GetExportedValue<IWorkspaceViewModel>();
+                    node.IsSelected = true;
+                    summary = (IUsageSummaryViewModel)workspace.CurrentContent;
+                    ((INotifyPropertyChanged)summary).PropertyChanged += (sender, e) =>
+                    {
+                        if (e.PropertyName != "IsBusy") return;
+                        raised.Add(summary.IsBusy);
+                        if (!summary.IsBusy) done();
+                    };
+                });
+            });
+
+            Assert.Equal(new[] { false }, raised);
+            Assert.True(summary.IsPopulated);
+        }
+
         [Fact]
         public void GroupsEachFeatureByItsHighestVersionAndTheEarliestExpiration()
         {

@@ -115,8 +115,8 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
 		private void OnDataModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs args)
 		{
 			iLog.TraceFormat(">> DataModelPropertyChanged - property == [{0}]", args.PropertyName);
-			// Only a "Properties" change rebuilds the details; other data model notifications are
-			// ignored here.
+			// A "Properties" change rebuilds the details; an "IsBusy" change is passed on as this
+			// view model's own.
 			if (args.PropertyName == "Properties")
 			{
 				// Reset cached properties
@@ -124,6 +124,8 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
 				// Specify that the view model contains data
 				IsPopulated = true;
 			}
+			else if (args.PropertyName == "IsBusy")
+				OnPropertyChanged("IsBusy");
 			iLog.Trace("<< DataModelPropertyChanged");
 		}
 
