@@ -14,6 +14,7 @@ using System.Text;
 using Microsoft.Win32;
 using Pelrenor.Licensing.HostIdControl.Interfaces;
 using Pelrenor.Licensing.Net.Utilities;
+using Stubs.HardwareKey;
 
 namespace Stubs.Licensing
 {
@@ -47,11 +48,11 @@ namespace Stubs.Licensing
         }
 
         /// <summary>
-        /// No hardware key (dongle) can be attached here.
+        /// The id that the hardware key (dongle) stand-in reports, empty when no key is attached.
         /// </summary>
         public string GetHardwareKeyID()
         {
-            return string.Empty;
+            return HardwareKeyDriver.AttachedKeyId;
         }
 
         /// <summary>

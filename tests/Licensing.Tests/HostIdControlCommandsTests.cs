@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.Windows.Threading;
 using Pelrenor.ApplicationFramework.Interfaces;
 using Pelrenor.Licensing.HostIdControl;
 using Pelrenor.Licensing.HostIdControl.Interfaces;
@@ -9,6 +10,7 @@ using Xunit;
 
 namespace Licensing.Tests
 {
+    [Collection("HardwareKey")]
     public class HostIdControlCommandsTests : IProcess, IHostIdControlOnCloseActionProvider
     {
         private readonly List<string> _calls = new List<string>();
@@ -42,7 +44,13 @@ namespace Licensing.Tests
         [Fact]
         public void InstallDriverInstallsTheDeliveredDriverAndTheModelReadsItsVersion()
         {
+            Environment.SetEnvironmentVariable("PELRENOR_HARDWARE_KEY", "DONGLE-1234");
             var model = _container.GetExportedValue<IHostIdControlDataModel>();
+            var loading = new DispatcherFrame();
+            model.LoadData(() => loading.Continue = false);
+            Dispatcher.PushFrame(loading);
+            Environment.SetEnvironmentVariable("PELRENOR_HARDWARE_KEY", null);
+            Assert.Equal(Tuple.Create(true, "DONGLE-1234"), Tuple.Create(model.HasHardwareKeyId, model.HardwareKeyId));
             model.PropertyChanged += (s, e) => _calls.Add(e.PropertyName);
 
             _commands.InstallDriverCommand.Execute(null);

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Licensing.Tests
 {
+    [Collection("HardwareKey")]
     public class HostIdControlDataModelTests
     {
         [Fact]
