@@ -1,42 +1,115 @@
+using System;
 using System.Collections.Generic;
 
 namespace Pelrenor.Licensing.Net.Utilities
-{
+    {
     /// <summary>
-    /// A feature version together with the users holding it; Users is never null.
+    /// A feature version together with the users holding it.
     /// </summary>
     public class FeatureAndUserInformation : FeatureInformation
-    {
-        private IEnumerable<FeatureUserInformation> users = new List<FeatureUserInformation>();
+        {
+        private IEnumerable<FeatureUserInformation> users;
 
         public IEnumerable<FeatureUserInformation> Users
-        {
+            {
             get
-            {
+                {
                 return this.users;
-            }
+                }
             set
-            {
-                this.users = value ?? new List<FeatureUserInformation>();
+                {
+                this.users = value;
+                }
             }
         }
-    }
 
     /// <summary>
     /// One checkout of a feature.
     /// </summary>
     public class FeatureUserInformation
-    {
-        public string Name { get; set; }
+        {
+        private string name;
 
-        public string Host { get; set; }
+        private string host;
 
-        public string Display { get; set; }
+        private string display;
 
-        public System.DateTime CheckoutTime { get; set; }
+        private DateTime checkoutTime;
 
-        public int NumberOfLicensesUsed { get; set; }
+        private int numberOfLicensesUsed;
 
-        public int NumberOfDaysBorrowed { get; set; }
+        private int numberOfDaysBorrowed;
+
+        public string Name
+            {
+            get
+                {
+                return this.name;
+                }
+            set
+                {
+                this.name = value;
+                }
+            }
+
+        public string Host
+            {
+            get
+                {
+                return this.host;
+                }
+            set
+                {
+                this.host = value;
+                }
+            }
+
+        public string Display
+            {
+            get
+                {
+                return this.display;
+                }
+            set
+                {
+                this.display = value;
+                }
+            }
+
+        public DateTime CheckoutTime
+            {
+            get
+                {
+                return this.checkoutTime;
+                }
+            set
+                {
+                this.checkoutTime = value;
+                }
+            }
+
+        public int NumberOfLicensesUsed
+            {
+            get
+                {
+                return this.numberOfLicensesUsed;
+                }
+            set
+                {
+                this.numberOfLicensesUsed = value;
+                }
+            }
+
+        public int NumberOfDaysBorrowed
+            {
+            get
+                {
+                return this.numberOfDaysBorrowed;
+                }
+            set
+                {
+                this.numberOfDaysBorrowed = value;
+                }
+            }
+        }
     }
-}

@@ -64,7 +64,8 @@ namespace Stubs.Licensing
                 IsExpired = expires < DateTime.Today,
                 NumberOfDaysLeft = Math.Max(0, (expires - DateTime.Today).Days),
                 IsNodeLocked = (attributes.ContainsKey("HOSTID") && uncounted) || !hasServer,
-                MaxNumberOfLicensesAvailable = uncounted ? 0 : count
+                MaxNumberOfLicensesAvailable = uncounted ? 0 : count,
+                Users = Enumerable.Empty<FeatureUserInformation>()
             };
         }
 
