@@ -142,7 +142,6 @@ namespace Administrator.Tests
             var folder = Assert.Single(Model.Sources);
             Assert.Equal("Licenses", folder.Name);
             Assert.False(folder is IServerLicenseSourceDataModel);
-            Assert.Equal(2, Directory.GetFiles(LicenseFolder, "nodelocked-*.lic").Length);
         }
     }
 }

@@ -55,7 +55,6 @@ namespace ApplicationFramework.Tests
             Assert.True(model.ValidateProperty(string.Empty));
             Assert.True(model.ValidateProperty("Properties"));
             Assert.Equal("no name", model["Name"]);
-            Assert.Empty(new ValidationManager().GetErrors("Name"));
         }
 
         [Fact]

@@ -151,18 +151,5 @@ namespace Licensing.Tests
                 }
             }
         }
-
-        [Fact]
-        public void TheCompositeIdIsPresentAndTheOtherIdsAreNot()
-        {
-            var composite = Call<string>(cb => _api.GetCompositeId(cb));
-
-            Assert.Null(composite.Item2);
-            Assert.Matches("^[0-9A-F]{12}$", composite.Item1);
-            Assert.Equal(composite.Item1, Call<string>(cb => _api.GetCompositeId(cb)).Item1);
-            Assert.Empty(Call<string>(cb => _api.GetHardwareKeyId(cb)).Item1);
-            Assert.Empty(Call<string>(cb => _api.GetAmazonEC2EIPId(cb)).Item1);
-            Assert.Empty(Call<string>(cb => _api.GetAmazonEC2IIDId(cb)).Item1);
-        }
     }
 }

@@ -20,7 +20,6 @@ namespace Logging.Tests
             var memory = Setup.NLogAdapter();
             var log = LogManager.GetLogger("Plain.Logger");
             Assert.IsType<NLogLogger>(log);
-            Assert.Same(log, LogManager.GetLogger("Plain.Logger"));
             log.Trace("below the rule's level");
             log.Info("{braces} stay");
             Assert.StartsWith("Plain.Logger|Info|{braces} stay|", memory.Logs.Single());

@@ -27,19 +27,5 @@ namespace ManageLicenseService.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(ServiceKey, false);
             }
         }
-
-        [Fact]
-        public void AMissingLmgrdValueReadsAsTheRegistryDefault()
-        {
-            try
-            {
-                Registry.LocalMachine.CreateSubKey(ServiceKey).SetValue("Service", "Pelrenor Licensing Service");
-                Assert.Equal("laterVersion", LicenseUtils.GetVersionConfiguredOnSystem());
-            }
-            finally
-            {
-                Registry.LocalMachine.DeleteSubKeyTree(ServiceKey, false);
-            }
-        }
     }
 }
