@@ -36,6 +36,14 @@ namespace ApplicationFramework.Tests
             bus.Publish(new Selected { Name = "after unsubscribe" });
 
             Assert.Equal(new[] { "generic", "by runtime type" }, received);
+
+            Action<Selected> once = null;
+            once = m => { received.Add("once " + m.Name); bus.Unsubscribe(once); };
+            bus.Subscribe(once);
+            bus.Subscribe(handler);
+            bus.Publish(new Selected { Name = "a" });
+            bus.Publish((object)new Selected { Name = "b" });
+            Assert.Equal(new[] { "once a", "a", "b" }, received.Skip(2));
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace Pelrenor.ApplicationFramework.Interactivity
         private bool _internalIsInitializedToZeroByStoryboard = true;
 
         /// <summary>
-        /// The opacity handler is removed on unload or on detach, whichever comes first.
+        /// The opacity handler is removed on unload, added again on the next load, and removed on detach.
         /// </summary>
         protected override void OnAttached()
         {
@@ -75,15 +75,24 @@ namespace Pelrenor.ApplicationFramework.Interactivity
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            // Unsubscribes itself so the unload cleanup runs once; the handler removal is repeated
-            // on detach, which WPF allows.
+            // Unsubscribes itself so the unload cleanup runs once, and waits for the next load to
+            // add the handler again; the handler removal is repeated on detach, which WPF allows.
             AssociatedObject.Unloaded -= OnUnloaded;
             RemoveOpacityChangedHandler();
+            AssociatedObject.Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            AssociatedObject.Loaded -= OnLoaded;
+            AddOpacityChangedHandler();
+            AssociatedObject.Unloaded += OnUnloaded;
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
+            AssociatedObject.Loaded -= OnLoaded;
             RemoveOpacityChangedHandler();
         }
 

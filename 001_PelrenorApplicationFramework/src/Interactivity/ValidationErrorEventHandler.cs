@@ -70,8 +70,11 @@ namespace Pelrenor.ApplicationFramework.Interactivity
             if (rule2 != null || name.Contains("ConversionValidationRule"))
             {
                 var bexpr = ea.Error.BindingInError as BindingExpression;
-                var propertyName = bexpr.ParentBinding.Path.Path;
-                var dataItem = bexpr.DataItem.ToString();
+                // A multi-binding or priority binding has no single path or data item; the error is
+                // then named by the target property.
+                var bbase = (BindingExpressionBase)ea.Error.BindingInError;
+                var propertyName = bexpr != null ? bexpr.ParentBinding.Path.Path : bbase.TargetProperty.Name;
+                var dataItem = bexpr != null ? bexpr.DataItem.ToString() : string.Empty;
 
                 var elem = ea.OriginalSource as DependencyObject;
                 var errorCollection = Validation.GetErrors(elem);

@@ -75,9 +75,9 @@ namespace Pelrenor.ApplicationFramework.Support
             {
                 List<object> handlerList = _Subscribers[typeof(TMessage)];
 
-                // The list is enumerated directly; subscribing or unsubscribing this type from
-                // inside a handler throws.
-                foreach (Action<TMessage> codeMessageCallback in handlerList)
+                // A copy of the list is enumerated, so a handler may subscribe or unsubscribe this
+                // type while the message is published.
+                foreach (Action<TMessage> codeMessageCallback in handlerList.ToArray())
                 {
                     codeMessageCallback(message);
                 }
@@ -99,7 +99,7 @@ namespace Pelrenor.ApplicationFramework.Support
             {
                 List<object> handlerList = _Subscribers[messageType];
 
-                foreach (object actionObject in handlerList)
+                foreach (object actionObject in handlerList.ToArray())
                 {
                     Type actionType = actionObject.GetType();
                     // Invoke is looked up per handler by reflection; exceptions from handlers come

@@ -100,18 +100,16 @@ namespace Pelrenor.Help
         }
 
         /// <summary>
-        /// Cached for the process lifetime: once found, the top user control is never looked up
-        /// again.
+        /// Looked up again on each request, so help follows the view that the shell shows now.
         /// </summary>
         private static UserControl topUserControl = null;
         private static int topUserControlLevel = int.MaxValue;
 
         private static DependencyObject GetTopUserControl(DependencyObject sender)
         {
-            if (topUserControl == null)
-            {
-                FindTopUserControl(sender, 0);
-            }
+            topUserControl = null;
+            topUserControlLevel = int.MaxValue;
+            FindTopUserControl(sender, 0);
             return topUserControl;
         }
 
