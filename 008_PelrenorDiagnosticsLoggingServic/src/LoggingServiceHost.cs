@@ -39,7 +39,8 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
                 }
 
                 FileInfo info = new FileInfo(file);
-                string command = info.OpenText().ReadToEnd();
+                string command;
+                using (StreamReader reader = info.OpenText()) command = reader.ReadToEnd();
                 string[] separator = { "\r\nGO\r\n" };
                 // Batches are split only where GO stands alone on a line between CRLF line
                 // endings, for example "A\r\nGO\r\nB" gives "A" and "B". Empty batches between
@@ -74,6 +75,7 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
         /// </summary>
         protected override void ApplyConfiguration()
         {
+            SqlConnection sqlConnection = null;
             try
             {
                 if (iLog.IsTraceEnabled)
@@ -110,7 +112,7 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
                 // read the connection string already configured for the web service to access the logging database
                 // we will new use it to check existance, and if needed build out that database.
                 string connectionString = ConfigurationManager.ConnectionStrings["LoggingDatabase"].ConnectionString;
-                SqlConnection sqlConnection = new SqlConnection(connectionString);
+                sqlConnection = new SqlConnection(connectionString);
                 // One connection is shared by both scripts, so the table script runs on the same
                 // session as the database script.
                 sqlConnection.Open();
@@ -165,6 +167,8 @@ namespace Pelrenor.Diagnostics.Logging.Services.WebHost
             }
             finally
             {
+                // The connection is released also when a script fails.
+                if (sqlConnection != null) sqlConnection.Dispose();
                 if (iLog.IsTraceEnabled)
                 {
                     iLog.Trace("<< ApplyConfiguration()");
