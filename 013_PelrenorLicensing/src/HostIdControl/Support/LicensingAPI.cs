@@ -941,10 +941,11 @@ namespace Pelrenor.Licensing.HostIdControl.Support
         /// <param name="id">The feature identification</param>
         private IEnumerable<FeatureAndUserInformation> GetFeatureAndUserInformationSync(FeatureIdentification id)
         {
-            // Unlike the other feature queries this call goes straight to the configure utility
-            // without InvokeLicensingActionWithRetry, so a connection or vendor daemon error
-            // surfaces on the first failure.
-            IEnumerable<FeatureAndUserInformation> featureInformation = _configureUtility.GetFeatureAndUserInformation(id);
+            IEnumerable<FeatureAndUserInformation> featureInformation = null;
+
+            // Same capture pattern and retries as GetFeatureInformationSync: a null result becomes
+            // an empty list in GetFeatureAndUserInformationCallback.
+            InvokeLicensingActionWithRetry(new Action(() => { featureInformation = _configureUtility.GetFeatureAndUserInformation(id); }), "GetFeatureAndUserInformationSync");
 
             return featureInformation;
         }
