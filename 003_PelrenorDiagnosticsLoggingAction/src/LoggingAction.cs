@@ -46,6 +46,12 @@ namespace Pelrenor.Diagnostics.Logging.Action {
                 throw new Exception("___ForceUnknownException___");
             }
 
+            // A null record has nothing to write and is skipped, so the rest of the batch is still
+            // written.
+            if (null == logEvent) {
+                return;
+            }
+
             
             // A null, empty or whitespace logger name falls back to a fixed name, so such records
             // still reach a logger instead of failing in GetLogger.

@@ -22,7 +22,15 @@ namespace Pelrenor.Diagnostics.Logging.Services
             }
         }
 
-        internal static CultureInfo Culture { get; set; }
+        [System.ThreadStatic]
+        private static CultureInfo culture;
+
+        /// <summary>Kept per thread, so concurrent requests each read their own culture.</summary>
+        internal static CultureInfo Culture
+        {
+            get { return culture; }
+            set { culture = value; }
+        }
 
         /// <summary>The logging service received no log events.</summary>
         internal static string ArgumentNullError

@@ -18,8 +18,8 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
 		protected override void WriteInternal(Common.Logging.LogLevel level, object message, Exception exception)
 		{
 			// Only forces the message to be formatted and then drops it, so formatting code is
-			// exercised without output. A null message throws here.
-			message.ToString();
+			// exercised without output. A null message has nothing to format.
+			if (message != null) message.ToString();
 		}
 	} // class LoggingExerciserLogger
 }
