@@ -4,12 +4,14 @@ using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Input;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using Pelrenor.ApplicationFramework.Support;
 using Pelrenor.ApplicationFramework.SystemWrapper;
 using Pelrenor.Licensing.Administrator.DataModels;
 using Pelrenor.Licensing.Administrator.Events;
+using Pelrenor.Licensing.Administrator.Interfaces;
 using Pelrenor.Licensing.Administrator.Providers;
 using Pelrenor.Licensing.Administrator.Support;
 using Pelrenor.Licensing.Administrator.ViewModels;
@@ -66,6 +68,30 @@ namespace Administrator.Tests
         static Type Part(Type anchor, string name)
         {
             return anchor.Assembly.GetType(name.StartsWith("Pelrenor") || name.StartsWith("Stubs") ? name : "Pelrenor.ApplicationFramework." + name, true);
+        }
+
+        /// <summary>
+        /// The tree's commands show WPF message boxes, which Mono lacks; a node only hands on its
+        /// remove command.
+        /// </summary>
+        protected class Commands : ILicenseSourcesCommands
+        {
+            public ICommand ImportLicenseFileCommand { get; }
+            public ICommand OpenLicenseFileCommand { get; }
+            public ICommand ConfigureLicensePortCommand { get; }
+            public ICommand ExitCommand { get; }
+            public ICommand StartLocalLicenseServerCommand { get; }
+            public ICommand StopLocalLicenseServerCommand { get; }
+            public ICommand RemoveLocalLicenseServerCommand { get; }
+            public ICommand AddRemoteSourceCommand { get; }
+            public ICommand AddNodeLockedLicenseSourceCommand { get; }
+            public ICommand RemoveLicenseSourceCommand { get; }
+            public ICommand PromoteLicenseSourceCommand { get; }
+            public ICommand DemoteLicenseSourceCommand { get; }
+            public ICommand ReviewUsageSummaryCommand { get; }
+            public ICommand FeatureUsageDataCommand { get; }
+            public ICommand ShowSysIdCommand { get; }
+            public ICommand HelpContentsCommand { get; }
         }
 
         protected string LicenseFolder

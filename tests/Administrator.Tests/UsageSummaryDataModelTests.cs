@@ -5,7 +5,6 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Globalization;
 using System.Linq;
-using System.Windows.Input;
 using Pelrenor.ApplicationFramework.Interfaces;
 using Pelrenor.ApplicationFramework.Support;
 using Pelrenor.Licensing.Administrator.Interfaces;
@@ -16,30 +15,6 @@ namespace Administrator.Tests
 {
     public class UsageSummaryDataModelTests : Setup
     {
-        /// <summary>
-        /// The tree's commands show WPF message boxes, which Mono lacks; a node only hands on its
-        /// remove command.
-        /// </summary>
-        class Commands : ILicenseSourcesCommands
-        {
-            public ICommand ImportLicenseFileCommand { get; }
-            public ICommand OpenLicenseFileCommand { get; }
-            public ICommand ConfigureLicensePortCommand { get; }
-            public ICommand ExitCommand { get; }
-            public ICommand StartLocalLicenseServerCommand { get; }
-            public ICommand StopLocalLicenseServerCommand { get; }
-            public ICommand RemoveLocalLicenseServerCommand { get; }
-            public ICommand AddRemoteSourceCommand { get; }
-            public ICommand AddNodeLockedLicenseSourceCommand { get; }
-            public ICommand RemoveLicenseSourceCommand { get; }
-            public ICommand PromoteLicenseSourceCommand { get; }
-            public ICommand DemoteLicenseSourceCommand { get; }
-            public ICommand ReviewUsageSummaryCommand { get; }
-            public ICommand FeatureUsageDataCommand { get; }
-            public ICommand ShowSysIdCommand { get; }
-            public ICommand HelpContentsCommand { get; }
-        }
-
         [Fact]
         public void SelectingAServerShowsItsUsageSummaryAndTheSummaryIsNoLongerBusyOnceTheAnswerArrives()
         {
@@ -75,7 +50,7 @@ namespace Administrator.Tests
         }
 
         [Fact]
-        public void GroupsEachFeatureByItsHighestVersionAndTheEarliestExpiration()
+        public void GroupsEachFeatureByItsHighestVersionAndListsEachExpirationDate()
         {
             WriteLicenseFile(LicenseFolder, "served.lic",
                 "SERVER this_host ANY 27000\nVENDOR INGRTS\n" +
@@ -95,7 +70,8 @@ namespace Administrator.Tests
             Assert.False(model.IsBusy);
             Assert.Equal(new[] { "alpha", "beta" }, model.UsageDetails.Select(d => d.FeatureName));
             var alpha = model.UsageDetails.First();
-            Assert.Equal(new object[] { (ushort)5, (ushort)5, "2.0; 1.5; 1.0", new DateTime(2029, 1, 1).ToString("dd-MMM-yyyy", CultureInfo.CurrentUICulture) + " (2)" },
+            string Day(int year) => new DateTime(year, 1, 1).ToString("dd-MMM-yyyy", CultureInfo.CurrentUICulture);
+            Assert.Equal(new object[] { (ushort)5, (ushort)5, "2.0; 1.5; 1.0", Day(2029) + " (2); " + Day(2030) + " (5); " + Day(2031) + " (3)" },
                          new object[] { alpha.CurrentVersionTotal, alpha.OlderVersionsTotal, alpha.Versions, alpha.Expirations });
         }
     }

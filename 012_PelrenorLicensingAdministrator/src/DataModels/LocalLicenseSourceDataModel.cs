@@ -244,8 +244,7 @@ namespace Pelrenor.Licensing.Administrator.DataModels
             else
             {
                 // If resetting the names or port throws, the error is reported and the count
-                // released, yet the service start below still runs and can release the count
-                // again.
+                // released, and the chain ends there, as every other failure branch does.
                 try
                 {
                     _licenseProvider.ResetLicenseAndLogFileNames(ModuleResources.ServiceName, LicenseFolder, LicenseLogFileName);
@@ -256,9 +255,10 @@ namespace Pelrenor.Licensing.Administrator.DataModels
                 catch (Exception ex)
                 {
                     ReconfigureOnLicenseServerReconfiguredError(ex);
+                    return;
                 }
 
-                // The service is restarted in every case so it is not left stopped after a
+                // Once reset, the service is restarted so it is not left stopped after a
                 // reconfiguration.
                 _licenseProvider.StartLicenseServerAsync(ModuleResources.ServiceName, ReconfigureOnLicenseServerStarted);
             }

@@ -225,12 +225,12 @@ namespace Pelrenor.Licensing.Administrator.DataModels
 									 OlderVersionsOverdraft = (ushort)olderVersionFeatures.Sum(f => f.NumberOfOverdraftLicenses),
 									 OlderVersionsTotal = (ushort)olderVersionFeatures.Sum(f => f.MaxNumberOfLicensesAvailable),
 									 Versions = string.Join("; ", currentVersionFeatures.Select(f => f.Version).Distinct(comparer).Concat(olderVersionFeatures.Select(f => f.Version).Distinct(comparer))),
-									 Expirations = (from f in g
+									 Expirations = string.Join("; ", from f in g
 													orderby f.Expiration.Date
 													group f by f.Expiration.Date into gg
 													let total = gg.Sum(f => f.MaxNumberOfLicensesAvailable)
 													let date = gg.Key.ToString("dd-MMM-yyyy", CultureInfo.CurrentUICulture)
-													select total > 0 ? date + string.Format(CultureInfo.CurrentUICulture, " ({0})", total) : date).First()
+													select total > 0 ? date + string.Format(CultureInfo.CurrentUICulture, " ({0})", total) : date)
 								 };
 
 			// ToList runs the whole query once here, so the returned sequence is not re-evaluated

@@ -99,9 +99,8 @@ namespace Pelrenor.Licensing.Administrator.Providers
             // instead of returning null.
             if ( File.Exists( fullfilename ) )
             {
-                // FileMode.Open with default access opens for read and write, so a read-only file
-                // throws here.
-                FileStream rs = new FileStream( fullfilename, FileMode.Open );
+                // Opened for reading only, so a read-only file or folder can still be read.
+                FileStream rs = new FileStream( fullfilename, FileMode.Open, FileAccess.Read );
                 return rs;
             }
             return null;

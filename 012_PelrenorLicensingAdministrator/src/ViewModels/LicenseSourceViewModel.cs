@@ -112,7 +112,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
                 {
                     // The folder check comes first, so a local source that is a folder still shows
                     // the folder icon.
-                    if (dm.Source.IsFolder)
+                    if (dm.Source != null && dm.Source.IsFolder)
                     {
                         uriSpec = "/Pelrenor.Licensing.Administrator;component/Images/FolderOpen_24x24_72.png";
                     }
@@ -203,9 +203,10 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
                     if (oldDM != null)
                     {
                         // Handlers on the old model are removed first so it no longer pushes
-                        // changes into this node.
+                        // changes into this node, and its features leave the node.
                         oldDM.Features.CollectionChanged -= OnFeaturesCollectionChanged;
                         ((INotifyPropertyChanged)oldDM).PropertyChanged -= OnDataModelPropertyChanged;
+                        _features.Clear();
                         oldDM = null;
                     }
 

@@ -776,11 +776,13 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             // selection of the other kind.
             _selectedItem = payload.SelectedItem;
 
-            // Only the commands that depend on a source selection are refreshed here;
-            // ReviewUsageSummaryCommand is not refreshed.
+            // Every command that reads _selectedItem is refreshed, since a source selection also
+            // ends a feature selection.
             RemoveLicenseSourceCommand.RaiseCanExecuteChanged();
             PromoteLicenseSourceCommand.RaiseCanExecuteChanged();
             DemoteLicenseSourceCommand.RaiseCanExecuteChanged();
+            ReviewUsageSummaryCommand.RaiseCanExecuteChanged();
+            FeatureUsageDataCommand.RaiseCanExecuteChanged();
         }
 
         private void OnFeatureSelected(ISelectionEvent<IFeatureViewModel> payload)
@@ -792,9 +794,13 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             }
 
             _selectedItem = payload.SelectedItem;
-            // Only the feature usage command is refreshed; the source commands that also read
-            // _selectedItem are refreshed only by source selection events.
+            // The source commands read _selectedItem too, so a feature selection refreshes them
+            // as well.
             FeatureUsageDataCommand.RaiseCanExecuteChanged();
+            RemoveLicenseSourceCommand.RaiseCanExecuteChanged();
+            PromoteLicenseSourceCommand.RaiseCanExecuteChanged();
+            DemoteLicenseSourceCommand.RaiseCanExecuteChanged();
+            ReviewUsageSummaryCommand.RaiseCanExecuteChanged();
         }
 
         private void OnLicenseServiceStatusChanged(ILicenseServiceStatusChanged payload)
@@ -807,6 +813,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             this.StartLocalLicenseServerCommand.RaiseCanExecuteChanged();
             this.StopLocalLicenseServerCommand.RaiseCanExecuteChanged();
             this.RemoveLocalLicenseServerCommand.RaiseCanExecuteChanged();
+            this.ConfigureLicensePortCommand.RaiseCanExecuteChanged();
         }
     }
 }
