@@ -52,6 +52,7 @@ namespace Pelrenor.Licensing.Administrator
                 if (laaProcess != null)
                 {
                     laaProcess.WaitForExit();
+                    laaProcess.Dispose();
                 }
             }
             catch (Exception)

@@ -130,6 +130,10 @@ namespace Pelrenor.Licensing.Administrator.DataModels
                 SmartDispatcher.BeginInvoke(Dispatcher, () =>
                 {
                     iLog.Trace(">> InitializeOnDoesLicenseServerExistCompleted().BeginInvoke");
+                    if (ex != null)
+                    {
+                        iLog.Error("-- InitializeOnDoesLicenseServerExistCompleted() >", ex);
+                    }
 
                     // The status message is taken from the container on every use, so each publish
                     // sees the values set just before it.
@@ -439,7 +443,7 @@ namespace Pelrenor.Licensing.Administrator.DataModels
             iLog.Trace(">> Save()");
 
             // SaveIsPending stays true until the storage callback runs. It is cleared whether or
-            // not the save failed, because the exception is not checked.
+            // not the save failed; a failure is logged.
             var app = Application.Current as App;
             if (app != null)
             {
@@ -463,6 +467,10 @@ namespace Pelrenor.Licensing.Administrator.DataModels
                 if (app != null)
                 {
                     app.SaveIsPending = false;
+                }
+                if (exception != null)
+                {
+                    iLog.Error("-- SaveSources() callback >", exception);
                 }
                 iLog.Debug("-- SaveSources() callback");
             });

@@ -227,7 +227,7 @@ namespace Pelrenor.Licensing.Administrator.Support
 
                         new Feature { Name = _n3,
                                       Version = "06.05",
-                                      Expiration=new DateTime(2013,9,9,9,9,9),
+                                      Expiration=new DateTime(2013,10,10,10,10,10),
                                       TotalNumberOfLicensesInUse = 2,
                                       MaxNumberOfLicensesAvailable = 20,
                                       UserDetails = _emptyUserDetails,

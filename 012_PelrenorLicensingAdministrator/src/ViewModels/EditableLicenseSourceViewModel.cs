@@ -129,10 +129,14 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
             // events fire; one combined notification follows instead.
             _name = serverSource.Name;
 
-            // When the source has no port, the previous _port value is kept rather than cleared.
+            // When the source has no port, _port is cleared, so no earlier port is shown or saved.
             if (serverSource.HasPort)
             {
                 _port = serverSource.Port;
+            }
+            else
+            {
+                _port = null;
             }
 
             if (raiseOnPropertyChangedEvent)

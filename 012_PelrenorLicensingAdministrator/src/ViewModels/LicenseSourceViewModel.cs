@@ -86,6 +86,7 @@ namespace Pelrenor.Licensing.Administrator.ViewModels
                 {
                     _name = value;
                     OnPropertyChanged("Name");
+                    OnPropertyChanged("DisplayName");
                 }
             }
         }
