@@ -555,7 +555,7 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
                         disposable.Dispose();
                     }
 
-                    loggingQueue = null;
+                    loggingQueue = new NullLoggingQueue();
 
                     ClearLoggingService();
 
@@ -660,7 +660,7 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
                 {
                     disposable.Dispose();
                 }
-                loggingQueue = null;
+                loggingQueue = new NullLoggingQueue();
             }
 
             ClearLoggingService();

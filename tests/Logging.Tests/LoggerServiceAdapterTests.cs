@@ -78,7 +78,20 @@ namespace Logging.Tests
                 provider.Last.Abort();
                 log.Info("lost");
                 Assert.True(adapter.LoggingIsServiceDisabled);
+                adapter.Shutdown();
             }
+        }
+
+        [Fact]
+        public void FlushAndShutdownAfterDisposeDoNotThrow()
+        {
+            var config = new TestConfiguration();
+            config.Properties["BufferSize"] = "5";
+            var adapter = new LoggerServiceLoggerFactoryAdapter(new TestProvider(() => ServiceSetup.Client(new Uri("http://127.0.0.1:9/LoggingService"))), config);
+            adapter.GetLogger("Client.Logger").Info("buffered");
+            adapter.Dispose();
+            adapter.Flush();
+            adapter.Shutdown();
         }
     }
 }
