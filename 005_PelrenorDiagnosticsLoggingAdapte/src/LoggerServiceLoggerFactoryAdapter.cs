@@ -105,11 +105,13 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
                 LoggingIsServiceDisabled = true;
             }
 
-            if (this.loggingServiceProvider != null)
+            // ResetLoggingService has already fetched a client. The provider is asked again only
+            // when it returned none, and not after it threw, which would throw out of here.
+            if (this.loggingServiceProvider != null && loggingService == null && !LoggingIsServiceDisabled)
             {
                 loggingService = loggingServiceProvider.LoggingService;
             }
-            // The queue is built over whatever client the provider returns. With no client, a
+            // The queue is built over whatever client the provider returned. With no client, a
             // NullLoggingQueue stands in.
             loggingQueue = loggingService != null ? new LoggingQueue(loggingService, this) : (ILoggingQueue) new NullLoggingQueue();
         }
