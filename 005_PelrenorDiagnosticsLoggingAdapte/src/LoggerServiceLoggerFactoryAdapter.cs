@@ -236,32 +236,42 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
             get { return bufferTime; }
             set
             {
-                // The old timer is stopped and disposed before it is replaced, so an earlier
-                // interval cannot fire OnTimer again.
-                if (timer != null)
+                // Write uses the timer under the same lock, so it never finds it null mid-change.
+                lock (logEvents)
                 {
-                    timer.Disable();
-
-                    var disposable = timer as IDisposable;
-                    if (disposable != null)
+                    // The old timer is stopped and disposed before it is replaced, so an earlier
+                    // interval cannot fire OnTimer again.
+                    if (timer != null)
                     {
-                        disposable.Dispose();
+                        timer.Disable();
+
+                        var disposable = timer as IDisposable;
+                        if (disposable != null)
+                        {
+                            disposable.Dispose();
+                        }
+                        timer = null;
                     }
-                    timer = null;
-                }
 
-                // MinValue, zero and MaxValue mean "no time limit". NullTimer keeps the timer
-                // calls in Write valid without a real timer.
-                if (value != TimeSpan.MinValue && value != TimeSpan.FromMilliseconds(0) && value != TimeSpan.MaxValue)
-                {
-                    timer = new OneShotTimer(OnTimer, null, value);
-                }
-                else
-                {
-                    timer = new NullTimer();
-                }
+                    // MinValue, zero and MaxValue mean "no time limit". NullTimer keeps the timer
+                    // calls in Write valid without a real timer.
+                    if (value != TimeSpan.MinValue && value != TimeSpan.FromMilliseconds(0) && value != TimeSpan.MaxValue)
+                    {
+                        timer = new OneShotTimer(OnTimer, null, value);
+                    }
+                    else
+                    {
+                        timer = new NullTimer();
+                    }
 
-                bufferTime = value;
+                    // Events already buffered are sent when the new timer fires.
+                    if (logEvents.Count > 0)
+                    {
+                        timer.Enable();
+                    }
+
+                    bufferTime = value;
+                }
             }
         }
 
@@ -316,7 +326,7 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
                      .Select(kvp => kvp.Value)
                      .DefaultIfEmpty("false")
                      .FirstOrDefault()
-                     .ToBoolean(true));
+                     .ToBoolean(false));
             // Any configuration change rewrites this flag, so a reload can turn the service back
             // on after a failed reset disabled it.
             LoggingIsServiceDisabled =
