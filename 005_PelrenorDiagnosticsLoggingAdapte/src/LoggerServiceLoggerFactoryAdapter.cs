@@ -236,42 +236,32 @@ namespace Pelrenor.Diagnostics.Logging.Adapter
             get { return bufferTime; }
             set
             {
-                // Write uses the timer under the same lock, so it never finds it null mid-change.
-                lock (logEvents)
+                // The old timer is stopped and disposed before it is replaced, so an earlier
+                // interval cannot fire OnTimer again.
+                if (timer != null)
                 {
-                    // The old timer is stopped and disposed before it is replaced, so an earlier
-                    // interval cannot fire OnTimer again.
-                    if (timer != null)
-                    {
-                        timer.Disable();
+                    timer.Disable();
 
-                        var disposable = timer as IDisposable;
-                        if (disposable != null)
-                        {
-                            disposable.Dispose();
-                        }
-                        timer = null;
-                    }
-
-                    // MinValue, zero and MaxValue mean "no time limit". NullTimer keeps the timer
-                    // calls in Write valid without a real timer.
-                    if (value != TimeSpan.MinValue && value != TimeSpan.FromMilliseconds(0) && value != TimeSpan.MaxValue)
+                    var disposable = timer as IDisposable;
+                    if (disposable != null)
                     {
-                        timer = new OneShotTimer(OnTimer, null, value);
+                        disposable.Dispose();
                     }
-                    else
-                    {
-                        timer = new NullTimer();
-                    }
-
-                    // Events already buffered are sent when the new timer fires.
-                    if (logEvents.Count > 0)
-                    {
-                        timer.Enable();
-                    }
-
-                    bufferTime = value;
+                    timer = null;
                 }
+
+                // MinValue, zero and MaxValue mean "no time limit". NullTimer keeps the timer
+                // calls in Write valid without a real timer.
+                if (value != TimeSpan.MinValue && value != TimeSpan.FromMilliseconds(0) && value != TimeSpan.MaxValue)
+                {
+                    timer = new OneShotTimer(OnTimer, null, value);
+                }
+                else
+                {
+                    timer = new NullTimer();
+                }
+
+                bufferTime = value;
             }
         }
 

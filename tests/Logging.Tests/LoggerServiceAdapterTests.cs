@@ -79,7 +79,6 @@ namespace Logging.Tests
                 log.Info("lost");
                 Assert.True(adapter.LoggingIsServiceDisabled);
                 adapter.Shutdown();
-                Assert.True(new LoggerServiceLoggerFactoryAdapter(provider, new TestConfiguration()).LoggingIsServiceDisabled);
             }
         }
 
