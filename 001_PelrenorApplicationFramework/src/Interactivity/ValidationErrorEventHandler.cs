@@ -104,8 +104,10 @@ namespace Pelrenor.ApplicationFramework.Interactivity
                     case ValidationErrorEventAction.Removed:
                         // Removal builds a new message from the current errors, so the view model
                         // must match it to the one added before by data item and property rather
-                        // than by reference.
-                        vm.RemoveValidationErrorMessage(new ValidationErrorMessage(dataItem, propertyName, error));
+                        // than by reference. An error replaced by another is added anew before the
+                        // old one is removed, so the message stays while errors remain.
+                        if (errors.Count == 0) vm.RemoveValidationErrorMessage(new ValidationErrorMessage(dataItem, propertyName, error));
+                        else vm.AddValidationErrorMessage(new ValidationErrorMessage(dataItem, propertyName, error));
                         _iLog.TraceFormat("-- Remove [{0}],[{1}],[{2}] from ViewModel.Errors", dataItem, propertyName, error);
                         break;
 
